@@ -10,7 +10,7 @@ public class AI_SeekingScript : MonoBehaviour
     bool m_CanAttack = false;
     float m_AttackCooldown = 0;
 
-    AIState m_AIState = AIState.IDLE;
+    AIState m_AIState = AIState.MOVE;
 
     private void Start()
     {
@@ -54,11 +54,11 @@ public class AI_SeekingScript : MonoBehaviour
         Vector3 delta = player.transform.position - gameObject.transform.position;
         Vector3 vectorToPlayer = delta.normalized;
 
-        // Turn direction follows the sign of the dot with forward, and the rate scales with 1 -
-        // dot: 0 when facing, 2 when directly behind. At dot 0.5 and m_TurnSpeed 10 that is 5
-        // degrees per second.
+        // Turn direction follows the side the player is on (the sign of the dot with left), and
+        // the rate scales with 1 - dot with forward: 0 when facing, 2 when directly behind. At
+        // dot 0.5 and m_TurnSpeed 10 that is 5 degrees per second.
         float dotProduct = Vector3.Dot(vectorToPlayer, gameObject.transform.forward);
-        float playerOnLeft = Mathf.Sign(dotProduct);
+        float playerOnLeft = Mathf.Sign(Vector3.Dot(vectorToPlayer, -gameObject.transform.right));
         float amount = (1.0f - dotProduct);
 
         gameObject.transform.rotation *= Quaternion.Euler(0, -playerOnLeft * amount * Time.deltaTime * m_TurnSpeed, 0);
