@@ -23,15 +23,16 @@ static class Play
     public static string Output(Action action, bool errors = false)
     {
         TextWriter before = errors ? Console.Error : Console.Out;
+        Action<TextWriter> redirect = errors ? Console.SetError : Console.SetOut;
         StringWriter writer = new StringWriter();
-        if (errors) Console.SetError(writer); else Console.SetOut(writer);
+        redirect(writer);
         try
         {
             action();
         }
         finally
         {
-            if (errors) Console.SetError(before); else Console.SetOut(before);
+            redirect(before);
         }
         return writer.ToString();
     }
