@@ -45,6 +45,17 @@ public class BombScript : MonoBehaviour
     }
 
     /// <summary>
+    /// Adds the bomb back when it is enabled again after a disable; the first add is Start's.
+    /// </summary>
+    void OnEnable()
+    {
+        if (m_Added)
+        {
+            GameManager.Instance.m_BombScripts.Add(this);
+        }
+    }
+
+    /// <summary>
     /// Removes the bomb from the list only if Start added it, so a bomb disabled before Start
     /// leaves the list untouched.
     /// </summary>
@@ -53,7 +64,6 @@ public class BombScript : MonoBehaviour
         if (m_Added)
         {
             GameManager.Instance.m_BombScripts.Remove(this);
-            m_Added = false;
         }
     }
     

@@ -390,8 +390,9 @@ public class GameManager : MonoBehaviour
     /// </summary>
     protected virtual void OnEnable()
     {
-        // The first enabled instance wins; any later ones only log an error.
-        if (s_Instance == null)
+        // The first enabled instance wins, also when it is enabled again; any later ones only log
+        // an error.
+        if (s_Instance == null || s_Instance == this)
         {
             s_Instance = this;
         }

@@ -46,8 +46,9 @@ public class OAGameManager : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        // The first enabled instance wins; later ones only log an error.
-        if (s_Instance == null)
+        // The first enabled instance wins, also when it is enabled again; later ones only log an
+        // error.
+        if (s_Instance == null || s_Instance == this)
         {
             s_Instance = this;
         }

@@ -11,13 +11,21 @@ public class ObstacleScript : MonoBehaviour
         m_Setup = true;
     }
 
+    private void OnEnable()
+    {
+        // Adds again when enabled after a disable; the first add is Start's.
+        if (m_Setup)
+        {
+            GameManager.Instance.m_ObstacleScripts.Add(this);
+        }
+    }
+
     private void OnDisable()
     {
         // Removes only after Start has added this obstacle.
         if (m_Setup)
         {
             GameManager.Instance.m_ObstacleScripts.Remove(this);
-            m_Setup = false;
         }
     }
 }

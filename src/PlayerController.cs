@@ -22,7 +22,7 @@ public class PlayerController : MonoBehaviour
     public float m_CurrentHealth = 100;
     public float m_DamagePerSecond = 10;
     public Material m_HurtMaterial;
-    Material m_OriginalMaterial;
+    Material[] m_OriginalMaterials;
     public Slider m_HealthSlider;
 
     [Header("Gameplay Region Borders")]
@@ -53,10 +53,10 @@ public class PlayerController : MonoBehaviour
         }
 
         m_RendererCache = GetComponentsInChildren<Renderer>(true);
-        // The original material comes from the first renderer only, and every renderer gets it
-        // back after a flash. There must be at least one renderer in the children, or the index
-        // throws.
-        m_OriginalMaterial = m_RendererCache[0].material;
+        // Each renderer's original material is kept, and each gets its own back after a flash.
+        m_OriginalMaterials = new Material[m_RendererCache.Length];
+        for (int i = 0; i < m_RendererCache.Length; i++)
+            m_OriginalMaterials[i] = m_RendererCache[i].material;
 
         m_CurrentBombs = m_MaxBombs;
     }
@@ -129,8 +129,8 @@ public class PlayerController : MonoBehaviour
             }
             else
             {
-                foreach (Renderer r in m_RendererCache)
-                    r.material = m_OriginalMaterial;
+                for (int i = 0; i < m_RendererCache.Length; i++)
+                    m_RendererCache[i].material = m_OriginalMaterials[i];
                 m_FlashingDamage = false;
 
             }
@@ -141,8 +141,8 @@ public class PlayerController : MonoBehaviour
             // hurt one on.
             if (m_FlashingDamage)
             {
-                foreach (Renderer r in m_RendererCache)
-                    r.material = m_OriginalMaterial;
+                for (int i = 0; i < m_RendererCache.Length; i++)
+                    m_RendererCache[i].material = m_OriginalMaterials[i];
                 m_FlashingDamage = false;
             }
         }
@@ -270,11 +270,10 @@ public class PlayerController : MonoBehaviour
 
                     // Play pickup sound
                     Audio_UnitData a_UnitData = gameObject.GetComponentInChildren<Audio_UnitData>();
-                    if (a_UnitData == null)
+                    if (a_UnitData != null)
                     {
-                        return;
+                        a_UnitData.PlayAudio2(a_UnitData.Pickup);
                     }
-                    a_UnitData.PlayAudio2(a_UnitData.Pickup);
 
                     // The tile's slot is cleared as the bomb is taken, so the tile can hold a new
                     // bomb.

@@ -14,7 +14,7 @@ public class TileController : MonoBehaviour
     public bool m_ObstacleTile = false;
 
     /// <summary>
-    /// Stops OnDisable from removing a tile that never registered, or removing it twice.
+    /// Stops OnDisable from removing a tile that never registered, and lets OnEnable add it back.
     /// </summary>
     bool m_WasAdded = false;
     // Start is called before the first frame update
@@ -24,13 +24,19 @@ public class TileController : MonoBehaviour
         m_WasAdded = true;
     }
 
+    void OnEnable()
+    {
+        if (m_WasAdded)
+        {
+            GameManager.Instance.m_TileControllers.Add(this);
+        }
+    }
 
     void OnDisable()
     {
         if (m_WasAdded)
         {
             GameManager.Instance.m_TileControllers.Remove(this);
-            m_WasAdded = false;
         }
     }
 

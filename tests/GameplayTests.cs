@@ -100,6 +100,10 @@ public class GameplayTests
     public void AChainSetsOffTheOwnersBombsInLineUnlessAnObstacleStandsBetween()
     {
         Play.Frames(1);
+        // The obstacle at (0, 2) is turned off and on again, and still stands in the way.
+        GameObject obstacle = Manager.m_ObstacleScripts.Single(o => o.transform.position.x == 0).gameObject;
+        obstacle.SetActive(false);
+        obstacle.SetActive(true);
         Tile(-6, 0).PlaceBomb(Player1);
         Tile(-1, 2).PlaceBomb(Player1);
         Play.Frames(60);
