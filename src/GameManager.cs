@@ -69,17 +69,17 @@ public class GameManager : MonoBehaviour
     /// </summary>
     public TileController GetTileNearPosition(Vector3 position, float maxAllowedThreshold)
     {
-        float closestSquaredDistance = 1000.0f;
+        float closestDistance = 1000.0f;
         TileController closestTile = null;
         foreach (TileController tile in m_TileControllers)
         {
             Vector3 ray = tile.transform.position - position;
             ray.y = 0;
-            float thisSquaredDistance = ray.magnitude;
-            if (thisSquaredDistance < maxAllowedThreshold && thisSquaredDistance < closestSquaredDistance)
+            float thisDistance = ray.magnitude;
+            if (thisDistance < maxAllowedThreshold && thisDistance < closestDistance)
             {
                 closestTile = tile;
-                closestSquaredDistance = thisSquaredDistance;
+                closestDistance = thisDistance;
             }
         }
         return closestTile;

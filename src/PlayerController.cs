@@ -249,12 +249,12 @@ public class PlayerController : MonoBehaviour
                 m_Animator.SetBool("IsCarryingBomb", false);
                 
                 // Play throw sound
-                Audio_UnitData a_UnitData = gameObject.GetComponentInChildren<Audio_UnitData>();
-                if (a_UnitData == null)
+                Audio_UnitData audioData = gameObject.GetComponentInChildren<Audio_UnitData>();
+                if (audioData == null)
                 {
                     return;
                 }
-                a_UnitData.PlayAudio2(a_UnitData.Throw);
+                audioData.PlayAudio2(audioData.Throw);
             }
         }
         else
@@ -269,10 +269,10 @@ public class PlayerController : MonoBehaviour
                     m_Animator.SetBool("IsCarryingBomb", true);
 
                     // Play pickup sound
-                    Audio_UnitData a_UnitData = gameObject.GetComponentInChildren<Audio_UnitData>();
-                    if (a_UnitData != null)
+                    Audio_UnitData audioData = gameObject.GetComponentInChildren<Audio_UnitData>();
+                    if (audioData != null)
                     {
-                        a_UnitData.PlayAudio2(a_UnitData.Pickup);
+                        audioData.PlayAudio2(audioData.Pickup);
                     }
 
                     // The tile's slot is cleared as the bomb is taken, so the tile can hold a new

@@ -90,10 +90,10 @@ public class TileController : MonoBehaviour
             }
         }
 
-        BombScript rBomb = m_PlacedBomb.GetComponent<BombScript>();
-        rBomb.m_PlacedTile = this;
+        BombScript bomb = m_PlacedBomb.GetComponent<BombScript>();
+        bomb.m_PlacedTile = this;
 
-        rBomb.m_Player2 = whichPlayer.m_Player2;
+        bomb.m_Player2 = whichPlayer.m_Player2;
     }
 
     /// <summary>
