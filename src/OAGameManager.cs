@@ -38,7 +38,7 @@ public class OAGameManager : MonoBehaviour
         get
         {
             if (!Application.isPlaying)
-                return FindObjectOfType<OAGameManager>() ? true : false;
+                return FindObjectOfType<OAGameManager>() != null;
 
             return s_Instance != null;
         }

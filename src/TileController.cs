@@ -58,8 +58,7 @@ public class TileController : MonoBehaviour
         m_PlacedBomb = bomb.gameObject;
         m_PlacedBomb.transform.position = gameObject.transform.position + new Vector3(0, 0.5f, 0);
         m_PlacedBomb.transform.parent = gameObject.transform;
-        BombScript b = m_PlacedBomb.GetComponent<BombScript>();
-        b.m_PlacedTile = this;
+        bomb.m_PlacedTile = this;
 
         bomb.RestartTimer(1.0f);
     }
