@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class EngineJobTests
+public class AudioAndSceneTests
 {
     [Fact]
     public void UnitAudioPlaysOneClipOfTheSetOnItsSource()
